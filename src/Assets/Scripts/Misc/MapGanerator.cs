@@ -64,7 +64,7 @@ public class MapGanerator : MonoBehaviour
         {
             Pair[] selectedLine = lineSets[Random.Range(0, generatedLines.Length)];
             Pair point = selectedLine[Random.Range(1, selectedLine.Length - 1)]; // Removed the first and last elements so they don't clip the edges
-            Vector3 clipLocation = new Vector3(point.a, 0.3f, point.b);
+            Vector3 clipLocation = new Vector3(point.a * mapSizeMultipler, 0.3f, point.b * mapSizeMultipler);
             Quaternion clipRotation = new Quaternion();
             // Decides randomly what way the prop should be facing on the line
             if (Random.value > 0.5)
