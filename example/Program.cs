@@ -22,11 +22,13 @@ while (!Application.quitRequested && (line = Console.ReadLine()) != null)
     foreach (string word in words.Skip(1))
     {
         string[] axis = word.Split('=');
-        Controls player = GameObject.FindGameObjectWithTag("Player").GetComponent<Controls>();
         if (axis.Length == 2)
             Input.axes[axis[0].Replace("Mouse", "Mouse ")] = float.Parse(axis[1], CultureInfo.InvariantCulture);
         else if (word == "click:Restart" || word == "click:Quit")
+        {
+            Controls player = GameObject.FindGameObjectWithTag("Player").GetComponent<Controls>();
             (word == "click:Restart" ? player.restartBtn : player.quitBtn).onClick.Invoke();
+        }
         else
             Input.buttons.Add(word);
     }
