@@ -29,4 +29,20 @@ public class ChargingStationTests
             Engine.Step();
         Assert.Equal(0, station.charge(10));
     }
+
+    [Fact]
+    public void EachStationGivesFromItsOwnEnergy()
+    {
+        ChargingStation first = null, second = null;
+        SceneManager.scenes["Stations"] = () =>
+        {
+            first = new GameObject("First").AddComponent<ChargingStation>();
+            second = new GameObject("Second").AddComponent<ChargingStation>();
+        };
+        SceneManager.LoadScene("Stations");
+        Engine.Step();
+
+        Assert.Equal(100, first.charge(100));
+        Assert.Equal(30, second.charge(30));
+    }
 }

@@ -262,6 +262,22 @@ public class JobTests
     }
 
     [Fact]
+    public void Job14WanderingHuggerTurnsOnlyOnceAnInterval()
+    {
+        Transform far = Tagged("Hugger")[1].transform;
+        Begin();
+        int turns = 0;
+        for (int i = 0; i < 120; i++)
+        {
+            Vector3 facing = far.forward;
+            Play(1);
+            if (Vector3.Angle(facing, far.forward) > .01f)
+                turns++;
+        }
+        Assert.InRange(turns, 1, 2); // Once each 60 frames
+    }
+
+    [Fact]
     public void Job14HuggerOutOfAggroDistanceIsAggroedOnceHurt()
     {
         GameObject far = Tagged("Hugger")[1];

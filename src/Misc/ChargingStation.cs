@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ChargingStation : MonoBehaviour
 {
-    private static int energy;// Stores the amount of energy left
+    private int energy;// Stores the amount of energy left
 
     private int chargeDelay; // Amount of time between calls for charging
     private int lastCharge; // Amount of time since last call of charging

@@ -93,8 +93,11 @@ public class Hugger : MonoBehaviour
             moveDirection = transform.TransformDirection(Vector3.forward) * speed/4; 
             moveDirection.y = yStore; // Sets the moveDirection vector Y axis to the player variable stored above
             if (lastDirChange >= ranDirInterval)
+            {
                 randDir = Random.Range(-20, 20);
-            transform.Rotate(Vector3.up * randDir);
+                transform.Rotate(Vector3.up * randDir);
+                lastDirChange = 0;
+            }
             lastDirChange++;
 
             
