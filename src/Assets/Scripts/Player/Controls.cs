@@ -1,8 +1,6 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
 
 public class Controls : MonoBehaviour
 {
@@ -91,7 +89,7 @@ public class Controls : MonoBehaviour
     {
         // Slowly loop back and forth for the logo
         if (!start) {
-            logo.transform.Translate(Vector3.back * Mathf.Sin(Time.unscaledTime * 130f/60f * Mathf.PI + (float)Math.PI*1.5f) * 0.01f);
+            logo.transform.Translate(Vector3.back * Mathf.Sin(Time.unscaledTime * 130f/60f * Mathf.PI + Mathf.PI*1.5f) * 0.01f);
         }
         
         // If enter any key on the start screen
