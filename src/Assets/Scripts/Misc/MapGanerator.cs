@@ -73,7 +73,7 @@ public class MapGanerator : MonoBehaviour
                 clipRotation = Quaternion.LookRotation(Vector3.right);
             
             // Adds the Game Object with the corresponding transform
-            GameObject clip = Instantiate(props[Random.Range(0, props.Length)], clipLocation, clipRotation);
+            Instantiate(props[Random.Range(0, props.Length)], clipLocation, clipRotation);
         }        
         
         
@@ -87,7 +87,7 @@ public class MapGanerator : MonoBehaviour
         // Lists used to put the points in to avoid having to track the size of the list
         List<Pair> line = new List<Pair>();
         
-        bool shouldAxis = Random.value > 0.5 ? true : false; // Decided the direction of the line dependent on the Axis while the Increment of the line dependent on the Direction
+        bool shouldAxis = Random.value > 0.5; // Decided the direction of the line dependent on the Axis while the Increment of the line dependent on the Direction
         int direction = shouldAxis ? 2 : 0; // Used to decide the direction of increments, 0 - forward, 1 - diagonal right , 2 - right, 3 - up right,  4 - up, 5 - best left, 6 - left, 7 - down left
         bool end = false; // Dictates the end of the loop
 

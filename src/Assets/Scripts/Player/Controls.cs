@@ -204,7 +204,7 @@ public class Controls : MonoBehaviour
         {
             // Calculates the vevtor to that point which also supports spread 
             Vector3 shootVector = hit.point + new Vector3(Random.Range(-spread, spread), Random.Range(-spread, spread), Random.Range(-spread, spread));
-            GameObject newBullet = Instantiate(bullet, _bulletOrigin.position, Quaternion.LookRotation(shootVector - _bulletOrigin.position)); // Creates the bullet in the position of the Origin Source and sets the statring oartation
+            Instantiate(bullet, _bulletOrigin.position, Quaternion.LookRotation(shootVector - _bulletOrigin.position)); // Creates the bullet in the position of the Origin Source and sets the statring oartation
             lastShotInterval = 0; // Resets the timer since last shoot
             energy -= shotEnergyConsumption; // Takes the shot's energy
         }
