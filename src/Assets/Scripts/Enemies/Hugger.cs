@@ -64,9 +64,9 @@ public class Hugger : MonoBehaviour
 
             // Creates a new Raycast from us in front of us
             RaycastHit hit;
-            Ray shootRay = new Ray(transform.position, player.transform.position - transform.position);
+            Ray jumpRay = new Ray(transform.position, player.transform.position - transform.position);
             // If something is detected
-            if (Physics.Raycast(shootRay, out hit, jumpRaycastDistance))
+            if (Physics.Raycast(jumpRay, out hit, jumpRaycastDistance))
             {
                 // if the raycast does not detect the player or another Hugger, and we are grounded, jump
                 if (!(hit.transform.CompareTag("Player") || hit.transform.CompareTag("Hugger"))  &&  _controller.isGrounded)
@@ -74,9 +74,9 @@ public class Hugger : MonoBehaviour
             }
 
             // Creates a new ray from the middle that points up
-            shootRay = new Ray(transform.position, Vector3.up);
+            jumpRay = new Ray(transform.position, Vector3.up);
             // If something has been detected above
-            if (Physics.SphereCast(shootRay, 2f, out hit))
+            if (Physics.SphereCast(jumpRay, 2f, out hit))
             {
                 // If the raycast detected the player, then jump
                 if (hit.transform.CompareTag("Player") && _controller.isGrounded)

@@ -128,9 +128,9 @@ public class Controls : MonoBehaviour
             // If so, then take the ammount of energy requested
             if (Input.GetButton("Use"))
             {
-                Ray shootRay = _camera.ViewportPointToRay(new Vector3(.5f, .5f, 0));
+                Ray useRay = _camera.ViewportPointToRay(new Vector3(.5f, .5f, 0));
                 RaycastHit hit;
-                if (Physics.Raycast(shootRay, out hit))
+                if (Physics.Raycast(useRay, out hit))
                 {
                     if (Vector3.Distance(hit.transform.position, transform.position) <= useDistance)
                     {
