@@ -1,4 +1,4 @@
-// PCScene as the start builds it: what Unity would load from the scene file, laid out so that every job can be reached.
+// PCScene as the start builds it: what Unity would load from the scene file, laid out so that all that the game offers can be reached.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -4,12 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of PCScene as the start builds it, numbered as in JOBS.md, with the rules that the job rests on
-public class JobTests
+// What the game offers, played through PCScene as the start builds it, with the rules that each rests on
+public class PCSceneTests
 {
     readonly Controls player;
 
-    public JobTests()
+    public PCSceneTests()
     {
         Controls.score = 0;
         Application.quitRequested = false;
@@ -42,7 +42,7 @@ public class JobTests
     float DistanceToPlayer(GameObject o) => Vector3.Distance(o.transform.position, player.transform.position);
 
     [Fact]
-    public void Job1StartScreenFreezesTheGameUntilAnyKey()
+    public void StartScreenFreezesTheGameUntilAnyKey()
     {
         Play(5);
         float logo = player.logo.transform.localPosition.z;
@@ -59,7 +59,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2CancelAndTheEndScreensQuitButtonQuit()
+    public void CancelAndTheEndScreensQuitButtonQuit()
     {
         Begin();
         Play(1, "Cancel");
@@ -71,7 +71,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3MouseTurnsThePlayerAndTiltsTheCamera()
+    public void MouseTurnsThePlayerAndTiltsTheCamera()
     {
         Begin();
         Play(1, "Mouse X=90", "Mouse Y=-20");
@@ -80,7 +80,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4MovesAlongItsFacingAndJumpsOnlyFromTheGround()
+    public void MovesAlongItsFacingAndJumpsOnlyFromTheGround()
     {
         Begin();
         Play(1, "Mouse X=90");
@@ -93,7 +93,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5DodgeDashesWithTheTrailThenWaitsWhileTheSliderFills()
+    public void DodgeDashesWithTheTrailThenWaitsWhileTheSliderFills()
     {
         Begin();
         Play(50);
@@ -109,7 +109,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6ShootsEachShotIntervalWhileEnergyLasts()
+    public void ShootsEachShotIntervalWhileEnergyLasts()
     {
         Begin();
         Play(10, "Fire1");
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7BulletFliesForwardWithASpriteAndGoesAfterFourSeconds()
+    public void BulletFliesForwardWithASpriteAndGoesAfterFourSeconds()
     {
         GameObject bullet = Tagged("EnemyBullet")[0];
         Begin();
@@ -139,7 +139,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8BulletsDamageTheHuggerUntilItDiesLeavingAnExplosionAndItsScore()
+    public void BulletsDamageTheHuggerUntilItDiesLeavingAnExplosionAndItsScore()
     {
         GameObject hugger = Tagged("Hugger")[0];
         Begin();
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9HuggerThatTouchesThePlayerHurtsItAndDies()
+    public void HuggerThatTouchesThePlayerHurtsItAndDies()
     {
         GameObject hugger = Tagged("Hugger")[0];
         Begin();
@@ -165,7 +165,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10EnemyBulletHurtsThePlayerAndGoes()
+    public void EnemyBulletHurtsThePlayerAndGoes()
     {
         GameObject bullet = Tagged("EnemyBullet")[0];
         Begin();
@@ -175,7 +175,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11HudFollowsHealthScoreAndDodge()
+    public void HudFollowsHealthScoreAndDodge()
     {
         Begin();
         Health.takeDamage(30);
@@ -187,7 +187,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12UseAtTheStationRecharges()
+    public void UseAtTheStationRecharges()
     {
         Begin();
         player.energy = 90;
@@ -197,7 +197,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12RechargeStopsAtMaxEnergyAndWhenTheStationRunsOut()
+    public void RechargeStopsAtMaxEnergyAndWhenTheStationRunsOut()
     {
         Begin();
         Play(1, "Mouse X=90");
@@ -213,7 +213,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13DeathShowsTheEndScreenAndRestartLoadsTheSceneWithNoScore()
+    public void DeathShowsTheEndScreenAndRestartLoadsTheSceneWithNoScore()
     {
         Begin();
         Controls.score = 30;
@@ -238,7 +238,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13DeadPlayerNeitherMovesNorShoots()
+    public void DeadPlayerNeitherMovesNorShoots()
     {
         Begin();
         Health.takeDamage(100);
@@ -251,7 +251,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14HuggerRunsAtThePlayerWithinAggroDistanceAndWandersSlowlyOutOfIt()
+    public void HuggerRunsAtThePlayerWithinAggroDistanceAndWandersSlowlyOutOfIt()
     {
         GameObject near = Tagged("Hugger")[0], far = Tagged("Hugger")[1];
         Vector3 farStart = far.transform.position;
@@ -262,7 +262,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14WanderingHuggerTurnsOnlyOnceAnInterval()
+    public void WanderingHuggerTurnsOnlyOnceAnInterval()
     {
         Transform far = Tagged("Hugger")[1].transform;
         Begin();
@@ -278,7 +278,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14HuggerOutOfAggroDistanceIsAggroedOnceHurt()
+    public void HuggerOutOfAggroDistanceIsAggroedOnceHurt()
     {
         GameObject far = Tagged("Hugger")[1];
         Begin();
@@ -288,7 +288,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14HuggerJumpsWhenSomethingElseIsCloseAhead()
+    public void HuggerJumpsWhenSomethingElseIsCloseAhead()
     {
         GameObject hugger = Tagged("Hugger")[0];
         Begin();
@@ -300,7 +300,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15CameraMovesInWhileTheWallBlocksItAndBackOutOnceClear()
+    public void CameraMovesInWhileTheWallBlocksItAndBackOutOnceClear()
     {
         Transform camera = player.transform.GetChild(0).GetChild(0);
         Begin();
@@ -312,7 +312,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16MapDrawsLinesFromAnEdgeWithPropsOnThem()
+    public void MapDrawsLinesFromAnEdgeWithPropsOnThem()
     {
         MapGanerator map = Engine.objects.Select(o => o.GetComponent<MapGanerator>()).Single(m => m != null);
         LineRenderer[] lines = map.GetComponentsInChildren<LineRenderer>();
@@ -327,7 +327,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17PropLightJumpsToARandomIntensityEveryTenFrames()
+    public void PropLightJumpsToARandomIntensityEveryTenFrames()
     {
         Light light = Engine.objects.First(o => o.GetComponent<EthernetFlicker>() != null).transform.GetChild(0).GetComponent<Light>();
         List<float> seen = new List<float>();
@@ -339,7 +339,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18ExplosionGoesAfterItsTime()
+    public void ExplosionGoesAfterItsTime()
     {
         Begin();
         Tagged("Hugger")[0].GetComponent<Entity>().takeDamage(3);
